@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public struct GetServerTimeCallback
+{
+    public bool isSuccessful;
+    public ERequestResult reqResult;
+    public DateTime serverDateTime;
+}
