@@ -1,4 +1,3 @@
-using PolicePatrol.Core.Managers.GamePlay.Levels;
 using UnityEngine;
 
 namespace PolicePatrol.Core.Managers.GamePlay.GameType

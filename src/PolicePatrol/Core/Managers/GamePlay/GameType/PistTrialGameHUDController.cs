@@ -1,5 +1,4 @@
 using PolicePatrol.Core.Managers.GamePlay.GameType.Rewards;
-using PolicePatrol.Managers.GameGoService;
 using PolicePatrol.UI;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using PolicePatrol.Core.Managers.GamePlay.Items;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[RequireComponent( typeof( Camera ) )]
+public class PlayerCameraController : MonoBehaviourSinglton<PlayerCameraController>
+{
+	public void SetClippingFar( float value )
+	{
+		GetComponent<Camera>().farClipPlane = value;
+	}
+}

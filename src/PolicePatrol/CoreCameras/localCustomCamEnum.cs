@@ -1,0 +1,10 @@
+namespace PolicePatrol.CoreCameras
+{
+    public enum localCustomCamEnum
+    {
+        Pist,
+        ReadyMenu,
+        Start,
+        Finish
+    }
+}

@@ -1,0 +1,7 @@
+namespace PolicePatrol.UI
+{
+    public enum PagesEnum
+    {
+        MiniGameState
+    }
+}
