@@ -150,9 +150,8 @@ public class DeemaManager : MonoBehaviour
     #region NativeBanner
     public void RequestNativeBanner(UnityAction<NativeResponse> OnAdAvailable, UnityAction<string> OnFailed)
     {
-        // IsMobileDevice is always true, so this returns every time and no native banner is
-        // requested.
-        if (IsMobileDevice)
+        // Only a mobile device requests a native banner, as in Init.
+        if (!IsMobileDevice)
             return;
 
         Debug.Log("[Deema] RequestNativeBanner");

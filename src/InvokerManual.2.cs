@@ -57,11 +57,10 @@ public abstract class InvokerManual<T>
     {
       if( lst[ i ].ApplyPlay( ref timeNow ) )
       {
-        // Stepping back keeps the loop from skipping the item that shifted into this slot, though
-        // index zero is not stepped back.
+        // Stepping back keeps the loop from skipping the item that shifted into this slot.
         lst.Remove( lst[ i ] );
 
-        if( lst.Count != 0 && i > 0 )
+        if( lst.Count != 0 )
         {
           i--;
         }

@@ -66,7 +66,7 @@ public class InvokerManual<T0 , T1>
         // Removing by index avoids a value comparison that could match an earlier identical entry.
         lst.RemoveAt( i );
 
-        if( lst.Count != 0 && i > 0 )
+        if( lst.Count != 0 )
         {
           i--;
         }

@@ -59,11 +59,10 @@ public abstract class InvokerManual
     {
       if( lst [ i ].ApplyPlay( ref timeNow ) )
       {
-        // After removal the index steps back so the next item is not skipped, except at index
-        // zero.
+        // After removal the index steps back so the next item is not skipped.
         lst.Remove( lst[ i ] );
 
-        if( lst.Count != 0 && i > 0 )
+        if( lst.Count != 0 )
         {
           i--;
         }

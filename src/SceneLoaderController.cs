@@ -38,6 +38,7 @@ public class SceneLoaderController : MonoBehaviourSinglton<SceneLoaderController
 
 		slider.value = 0;
 		async = Application.LoadLevelAsync ( name );
+		async.allowSceneActivation = false;
 		StartCoroutine( ApplyOpenScene() );
 
 	}

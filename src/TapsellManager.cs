@@ -270,7 +270,7 @@ public class TapsellManager : MonoBehaviour
         // Showing uses up the loaded ad, so the next play needs a new request and a new ready
         // callback.
         available = false;
-        TapsellPlus.ShowAd(adName, (code, error) => { Debug.Log(error); if (txtDebugger) txtDebugger.text = "Playing Error " + error; }, (completed) => { if (completed) { if (rewardAction != null) rewardAction(); else if (skipDel != null) skipDel(); }; }, (id, rewarded) => { if (rewardAction != null) rewardAction(); });
+        TapsellPlus.ShowAd(adName, (code, error) => { Debug.Log(error); if (txtDebugger) txtDebugger.text = "Playing Error " + error; }, (completed) => { if (completed) { if (rewardAction != null) rewardAction(); } else if (skipDel != null) skipDel(); }, (id, rewarded) => { if (rewardAction != null) rewardAction(); });
 
     }
 

@@ -88,9 +88,8 @@ namespace FennoLix.UI
 		protected void Awake()
 		{
 			tr = transform;
-			// targetMove is seeded from x even for vertical lists; for Vertical, content moves
-			// toward this value on its first frame.
-			targetMove = tr.localPosition.x;
+			// Seeded from the scroll axis, so the content stays where it is until dragged.
+			targetMove = PointNow;
 
 			switch (scrollType)
 			{

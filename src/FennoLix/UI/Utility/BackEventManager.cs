@@ -54,10 +54,10 @@ namespace FennoLix.UI.Utility{
 			if (actions.Count == 0) {
 				return;
 			}
-			// The action runs before removal, so if it adds another back action, that new one is
-			// removed instead of itself.
-			actions [actions.Count - 1] ();
+			// Removed before it runs, so a back action that it adds stays.
+			UnityAction action = actions [actions.Count - 1];
 			actions.RemoveAt (actions.Count-1);
+			action ();
 		}
 
 		protected void Update(){

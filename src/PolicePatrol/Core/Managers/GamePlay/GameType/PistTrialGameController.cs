@@ -1,9 +1,6 @@
 using PolicePatrol.Core;
 using PolicePatrol.Core.Managers.GameManagers;
 using PolicePatrol.Core.Managers.GamePlay.GameType.Rewards;
-using PolicePatrol.Core.Managers.GamePlay.Items;
-using PolicePatrol.Core.Managers.GamePlay.Levels;
-using PolicePatrol.Core.Objectives;
 using PolicePatrol.Core.Player;
 using PolicePatrol.CoreCameras;
 using PolicePatrol.UI;
@@ -159,9 +156,9 @@ namespace PolicePatrol.Core.Managers.GamePlay.GameType
             // Back to whole seconds for the state screen: 8347 becomes 83.
             highRecord /= 100;
 
-            // GoldState.value / 100 is integer division, so any gold time under 100 makes this
-            // offset zero.
-            if ((int)recordNow < PistTimeTrialManager.Instance.GetCurGame.GoldState.value - (PistTimeTrialManager.Instance.GetCurGame.percentGoldHacked * (PistTimeTrialManager.Instance.GetCurGame.GoldState.value / 100)))
+            // A time under gold by more than percentGoldHacked percent of the gold time counts as
+            // hacked and is scored as silver.
+            if ((int)recordNow < PistTimeTrialManager.Instance.GetCurGame.GoldState.value - (PistTimeTrialManager.Instance.GetCurGame.percentGoldHacked * (PistTimeTrialManager.Instance.GetCurGame.GoldState.value / 100F)))
                 recordNow = PistTimeTrialManager.Instance.GetCurGame.SilverState.value;
 
             // Medal bands are checked in order, with strictly less-than limits, so a time equal to
