@@ -38,11 +38,12 @@ public abstract class TestScene : IDisposable
         return c;
     }
 
-    /// <summary>The scene's popup: a panel with a message text and ok/cancel buttons.</summary>
+    /// <summary>The scene's popup, hidden: a panel with a message text and ok/cancel buttons.</summary>
     protected static UIPopUpController Popup() => Make<UIPopUpController>(p =>
     {
         p.panel = new GameObject("panel");
         p.panel.transform.SetParent(p.transform);
+        p.panel.SetActive(false);
         p.messageTxt = Make<Text>(null, p.panel.transform);
         p.okBtn = Make<Button>(null, p.panel.transform);
         p.cancelBtn = Make<Button>(null, p.panel.transform);

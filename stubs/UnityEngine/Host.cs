@@ -237,7 +237,7 @@ namespace UnityEngine
                         yield return f;
         }
 
-        static bool IsSerializable(Type t) => !t.IsPrimitive && !t.IsEnum && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
+        static bool IsSerializable(Type t) => !t.IsPrimitive && !t.IsEnum && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
                                               && t.IsDefined(typeof(SerializableAttribute), false);
 
         static void Fill(object o, int depth)
