@@ -169,17 +169,7 @@ static class Program
         return h.gameObject;
     }
 
-    // What a scene file holds: an object, its component and the values set in the inspector.
-    static T Make<T>(Action<T> setup, Transform parent = null) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        if (parent) go.transform.SetParent(parent);
-        T c = go.AddComponent<T>();
-        setup?.Invoke(c);
-        go.SetActive(true);
-        return c;
-    }
+    static T Make<T>(Action<T> setup, Transform parent = null) where T : Component => Host.Make(setup, parent);
 
     static GameObject Child(Component parent, string name)
     {

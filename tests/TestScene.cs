@@ -27,16 +27,7 @@ public abstract class TestScene : IDisposable
     public virtual void Dispose() => Assert.Empty(Host.Exceptions);
 
     /// <summary>A new object with the component, set up as the inspector would, then woken.</summary>
-    protected static T Make<T>(Action<T> setup = null, Transform parent = null) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        if (parent) go.transform.SetParent(parent);
-        T c = go.AddComponent<T>();
-        setup?.Invoke(c);
-        go.SetActive(true);
-        return c;
-    }
+    protected static T Make<T>(Action<T> setup = null, Transform parent = null) where T : Component => Host.Make(setup, parent);
 
     /// <summary>The scene's popup, hidden: a panel with a message text and ok/cancel buttons.</summary>
     protected static UIPopUpController Popup() => Make<UIPopUpController>(p =>

@@ -26,6 +26,18 @@ namespace UnityEngine
             try { return build(); } finally { buildingAsset = false; }
         }
 
+        /// <summary>What a scene file holds: an object with the component, its inspector values set before it wakes.</summary>
+        public static T Make<T>(Action<T> setup = null, Transform parent = null) where T : Component
+        {
+            var go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            if (parent) go.transform.SetParent(parent);
+            T c = go.AddComponent<T>();
+            setup?.Invoke(c);
+            go.SetActive(true);
+            return c;
+        }
+
         /// <summary>Loads a scene at once, as the engine does with the first scene.</summary>
         public static void LoadScene(int index) => LoadNow(index);
 
