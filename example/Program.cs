@@ -2,7 +2,6 @@
 // (objects, their inspector values), registers the track and HUD prefabs, and runs frames. What it
 // prints is read from what the game's screens show.
 using System;
-using System.Reflection;
 using PolicePatrol.Core.Managers.GamePlay.GameType;
 using PolicePatrol.Core.Managers.GameManagers;
 using PolicePatrol.Core.Player;
@@ -43,17 +42,17 @@ static class Program
         while (!PlayerManager.Instance.vehicle.enabled)
         {
             Host.Frame();
-            Image img = (Image)Field(hud, "countDownImg");
+            Image img = (Image)Host.Field(hud, "countDownImg");
             string now = img.enabled && img.sprite ? img.sprite.name : null;
             if (now != null && now != shown) Console.WriteLine("countdown: " + (shown = now));
         }
-        Console.WriteLine("best time on the HUD: " + ((Text)Field(hud, "bestRecordTxt")).text + ", gold " + hud.RewardGold.valueTxt.text
+        Console.WriteLine("best time on the HUD: " + ((Text)Host.Field(hud, "bestRecordTxt")).text + ", gold " + hud.RewardGold.valueTxt.text
                           + ", silver " + hud.RewardSilver.valueTxt.text + ", bronze " + hud.RewardBoronze.valueTxt.text);
         PlayerManager.Instance.vehicle.speed = 20;
         for (int s = 1; s <= 56; s++)
         {
             Host.Frames(50);
-            if (s % 14 == 0) Console.WriteLine("lap time on the HUD: " + ((Text)Field(hud, "recordNowTxt")).text);
+            if (s % 14 == 0) Console.WriteLine("lap time on the HUD: " + ((Text)Host.Field(hud, "recordNowTxt")).text);
         }
         PistTrialGameController.Instance.EndGame(); // the finish line
         Host.RunUntil(() => resultsPage.activeInHierarchy);
@@ -153,13 +152,13 @@ static class Program
         PistTrialGameHUDController h = Make<PistTrialGameHUDController>(null);
         h.name = "HUD";
         h.HUDRoot = h.gameObject;
-        Field(h, "countDownImg", Make<Image>(null, h.transform));
-        Field(h, "countDowns", Array.ConvertAll(new[] { "3", "2", "1", "GO" }, n => new Sprite { name = n }));
-        Field(h, "countDownClip", h.gameObject.AddComponent<SFXSelector>());
-        Field(h, "bestRecordTxt", Make<Text>(null, h.transform));
-        Field(h, "recordNowTxt", Make<Text>(null, h.transform));
-        Field(h, "notExistBestRecordTxt", "--");
-        Field(h, "disconnectInputUIImg", Make<Image>(null, h.transform));
+        Host.Field(h, "countDownImg", Make<Image>(null, h.transform));
+        Host.Field(h, "countDowns", Array.ConvertAll(new[] { "3", "2", "1", "GO" }, n => new Sprite { name = n }));
+        Host.Field(h, "countDownClip", h.gameObject.AddComponent<SFXSelector>());
+        Host.Field(h, "bestRecordTxt", Make<Text>(null, h.transform));
+        Host.Field(h, "recordNowTxt", Make<Text>(null, h.transform));
+        Host.Field(h, "notExistBestRecordTxt", "--");
+        Host.Field(h, "disconnectInputUIImg", Make<Image>(null, h.transform));
         foreach (PistTrialGameHUDController.RewardDataClass r in new[] { h.RewardGold, h.RewardSilver, h.RewardBoronze })
         {
             r.valueTxt = Make<Text>(null, h.transform);
@@ -177,8 +176,4 @@ static class Program
         go.transform.SetParent(parent.transform);
         return go;
     }
-
-    const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
-    static object Field(object o, string name) => o.GetType().GetField(name, Private).GetValue(o);
-    static void Field(object o, string name, object value) => o.GetType().GetField(name, Private).SetValue(o, value);
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using FennoLix.UI.Utility;
 using FennoLix.Utility.Helper;
 using PolicePatrol.UI;
@@ -15,7 +14,7 @@ public class MotionAndHelpersTests : TestScene
 {
   class Inv : InvokerManual { }
   class Inv1 : InvokerManual<int> { }
-  static void F(object o, string n, object v) => o.GetType().GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, v);
+  static void F(object o, string n, object v) => Host.Field(o, n, v);
   static void Key(KeyCode k) { Input.HostKeyDown(k); Host.Frame(); }
   static void Drag(float a, float b) { Input.HostPress(V(a, a)); Host.Frame(); Input.HostMove(V(b, b)); Host.Frames(2); Input.HostRelease(); Host.Frame(); }
   static void Child(Transform p) { var g = new GameObject(); g.transform.SetParent(p); g.AddComponent<Button>(); g.AddComponent<Animator>(); }

@@ -14,8 +14,8 @@ using G = PolicePatrol.Core.Managers.GameManagers.GameTypesManager.GameTypeEnum;
 public class TrackAndScenesTests : TestScene
 {
     const BindingFlags BF = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-    static void Set(object o, string n, object v) => o.GetType().GetField(n, BF).SetValue(o, v);
-    static T Get<T>(object o, string n) => (T)o.GetType().GetField(n, BF).GetValue(o);
+    static void Set(object o, string n, object v) => Host.Field(o, n, v);
+    static T Get<T>(object o, string n) => (T)Host.Field(o, n);
     // every Text/Image/GameObject field (and those of the HUD's reward entries) gets a child object; images start hidden
     static void Fill(object o, Transform t)
     {

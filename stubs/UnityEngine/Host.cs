@@ -38,6 +38,10 @@ namespace UnityEngine
             return c;
         }
 
+        /// <summary>The inspector's view of a serialized field, private ones included.</summary>
+        public static object Field(object target, string field) => target.GetType().GetField(field, AllInstance & ~BindingFlags.DeclaredOnly).GetValue(target);
+        public static void Field(object target, string field, object value) => target.GetType().GetField(field, AllInstance & ~BindingFlags.DeclaredOnly).SetValue(target, value);
+
         /// <summary>Loads a scene at once, as the engine does with the first scene.</summary>
         public static void LoadScene(int index) => LoadNow(index);
 
@@ -252,6 +256,8 @@ namespace UnityEngine
         static bool IsSerializable(Type t) => !t.IsPrimitive && !t.IsEnum && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
                                               && t.IsDefined(typeof(SerializableAttribute), false);
 
+        static bool HasDefaultConstructor(Type t) => t.GetConstructor(AllInstance & ~BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) != null;
+
         static void Fill(object o, int depth)
         {
             if (depth > 6) return;
@@ -263,7 +269,7 @@ namespace UnityEngine
                 {
                     if (ft == typeof(string)) v = "";
                     else if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
-                    else if ((IsSerializable(ft) || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && !ft.IsAbstract && ft.GetConstructor(AllInstance & ~BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) != null)
+                    else if ((IsSerializable(ft) || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && !ft.IsAbstract && HasDefaultConstructor(ft))
                         v = Activator.CreateInstance(ft, true);
                     if (v != null) f.SetValue(o, v);
                 }
@@ -350,7 +356,7 @@ namespace UnityEngine
                 return n;
             }
             if (!IsSerializable(t) || depth > 10) return v;
-            object copy = t.GetConstructor(AllInstance & ~BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) != null
+            object copy = HasDefaultConstructor(t)
                 ? Activator.CreateInstance(t, true)
                 : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
             foreach (FieldInfo f in Fields(t)) f.SetValue(copy, Copy(f.GetValue(v), map, depth + 1));
