@@ -115,6 +115,7 @@ public class TrackAndScenesTests : TestScene
         Assert.Equal((100, 8050, 1), (DataBaseManager.Instance.CurrencyData.coin, Stat.highScore, Stat.playCount));
         Assert.Equal((100, 8050, 1), (PlayerPrefs.GetInt("Coin"), PlayerPrefs.GetInt("HighScore_Track1"), PlayerPrefs.GetInt("PlayCount_Track1")));
         Host.Frames(3, .5f);
+        Assert.Equal("1 : 20 : 50", Get<Text>(Hud, "recordNowTxt").text);
         Assert.False(page.activeSelf || pm.vehicle.enabled);
         Assert.Equal(G.PistTimeTrial, GameTypesManager.Instance.TypeNow);
         Host.Frame(.5f);

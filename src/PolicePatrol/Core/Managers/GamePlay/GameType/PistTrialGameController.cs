@@ -103,7 +103,6 @@ namespace PolicePatrol.Core.Managers.GamePlay.GameType
 
         private void Update()
         {
-            // Keeps counting after EndGame; nothing here clears startTimer.
             if (startTimer)
                 recordNow += Time.deltaTime;
 
@@ -135,6 +134,7 @@ namespace PolicePatrol.Core.Managers.GamePlay.GameType
 
         public void EndGame()
         {
+            startTimer = false;
             bool newRecord = false;
             // Stores the time in hundredths: 83.47 s gives 83*100 + 47 = 8347.
             int result = (int)recordNow * 100 + (int)((recordNow - (int)recordNow) * 100);
@@ -157,7 +157,7 @@ namespace PolicePatrol.Core.Managers.GamePlay.GameType
             highRecord /= 100;
 
             // A time under gold by more than percentGoldHacked percent of the gold time counts as
-            // hacked and is scored as silver.
+            // hacked and gets the silver time, which the strict bands below score as bronze.
             if ((int)recordNow < PistTimeTrialManager.Instance.GetCurGame.GoldState.value - (PistTimeTrialManager.Instance.GetCurGame.percentGoldHacked * (PistTimeTrialManager.Instance.GetCurGame.GoldState.value / 100F)))
                 recordNow = PistTimeTrialManager.Instance.GetCurGame.SilverState.value;
 
