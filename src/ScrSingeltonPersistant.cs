@@ -66,6 +66,7 @@ public class SingltonPersistantFullMonoBehaviour<T> : MonoBehaviour where T : Co
   protected virtual void OnEnable ()
   {
     SingltonPersistantFullMonoBehaviour<T>.m_instance = this as T;
+    DontDestroyOnLoad( gameObject );
   }
 
   /// <summary>

@@ -262,13 +262,15 @@ public class WebAndDataTests : TestScene
         PlayerPrefs.SetInt("Coin", 777);
         PlayerPrefs.SetInt("Motor_Cross", 1);
         PlayerPrefs.SetInt("HighScore_Track1", 4200);
-        var db = Database(10);
-        var prefab = Host.Asset(() => { var g = new GameObject("Audio"); g.AddComponent<Text>().text = "kept"; return g; });
-        Make<ScrInitPersistantController>(s => s.objs = new[] { prefab });
-        var copy = Object.FindObjectOfType<Text>();
-        Assert.Equal(("Audio(Clone)", "kept"), (copy.name, copy.text));
-        Assert.NotSame(prefab, copy.gameObject);
-        Assert.Equal((777, true, 4200), (db.CurrencyData.coin, db.Player.Motors[1].bought, db.GamesDB.PistTimeTrial.Games[0].Statistic.highScore));
+        var prefab = Host.Asset(() => Database(10).gameObject);
+        Host.Scenes.Add(("Menu", () => Make<ScrInitPersistantController>(s => s.objs = new[] { prefab })));
+        Host.Scenes.Add(("Track", () => { }));
+        Host.LoadScene(0);
+        var db = DataBaseManager.Instance;
+        Assert.Equal("DataBaseManager(Clone)", db.name);
+        Host.LoadScene(1);
+        Assert.Same(db, DataBaseManager.Instance);
+        Assert.Equal((777, true, 4200, "Track1"), (db.CurrencyData.coin, db.Player.Motors[1].bought, db.GamesDB.PistTimeTrial.Games[0].Statistic.highScore, db.GamesDB.PistTimeTrial.Games[0].resourceName));
     }
 
     [Fact]
