@@ -81,6 +81,8 @@ public class MotionAndHelpersTests : TestScene
     Key(KeyCode.RightArrow); Drag(50, 100); Key(KeyCode.Space);
     Assert.Equal(new[] { 1, 2, 1 }, got);
     Assert.True(B(1).interactable && !B(2).interactable);
+    s.UpdateItems(); Host.Click(B(0));
+    Assert.Equal(new[] { 1, 2, 1, 0 }, got);
     s.Reset(); Host.Frame();
     Assert.Equal(V(50, 0), L(s));
   }

@@ -229,6 +229,8 @@ namespace FennoLix.UI
 				if (FocusSettingData.itemsIsBtn)
 				{
 					FocusSettingData.itemsBtn[i] = ts.GetComponent<Button>();
+					// Clears listeners added from code so UpdateItems binds SelectItem only once.
+					FocusSettingData.itemsBtn[i].onClick.RemoveAllListeners();
 					FocusSettingData.itemsBtn[i].onClick.AddListener(() =>
 					{
 						SelectItem();
