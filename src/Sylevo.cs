@@ -13,7 +13,7 @@ public static class Sylevo
         {
             new AndroidJavaClass("android.content.Intent");
             // Opens the system settings page for the given package via its package: URI.
-            AndroidJavaObject obj3 = new AndroidJavaObject("android.content.Intent", new object[] { "android.provider.Settings.ACTION_APPLICATION_DETAILS_SETTINGS" });
+            AndroidJavaObject obj3 = new AndroidJavaObject("android.content.Intent", new object[] { "android.settings.APPLICATION_DETAILS_SETTINGS" });
             AndroidJavaObject obj4 = new AndroidJavaClass("android.net.Uri").CallStatic<AndroidJavaObject>("parse", new object[] { "package:" + packageName });
             obj3.Call<AndroidJavaObject>("setData", new object[] { obj4 });
             new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call("startActivity", new object[] { obj3 });

@@ -99,7 +99,7 @@ public class AdsAndPlatformTests : TestScene
         string send = "Intent().setAction(android.intent.action.SEND).setType(", st = "putExtra(android.intent.extra.STREAM,Uri(File(/p)))";
         Assert.Equal(new[] { "Intent(" + send + "image/*).putExtra(android.intent.extra.TITLE,T)." + st + ",Share Via)", send + "video/*).putExtra(android.intent.extra.TITLE,T)." + st + ".setPackage(com.ig)",
             send + "text/plain).putExtra(android.intent.extra.TEXT,hi).setPackage(com.tg)", "Intent().setAction(android.intent.action.VIEW).setDataAndType(Uri(File(/p)),image/*)",
-            "Intent(android.provider.Settings.ACTION_APPLICATION_DETAILS_SETTINGS).setData(Uri(package:com.me))" }, AndroidDevice.StartedIntents.Select(S));
+            "Intent(android.settings.APPLICATION_DETAILS_SETTINGS).setData(Uri(package:com.me))" }, AndroidDevice.StartedIntents.Select(S));
         AndroidDevice.InstalledPackages.Add("com.tg");
         Assert.True(Sylevo.Intent.IsAppInstalled("com.tg")); Assert.False(Sylevo.Intent.IsAppInstalled("com.x"));
         Sylevo.MakeToast("a", 0); Sylevo.MakeToast("b", 3);
