@@ -49,10 +49,9 @@ public class TapsellPlayer : MonoBehaviour {
 
 	public void TapsellPlay () {
 
-		// Request and play are issued back to back. The ready and not-exist callbacks try
-		// PlayVideo again, while no-network and error go to PlayTaplighVideo.
+		// Plays only from the request's callbacks: ready and not-exist call PlayVideo, while
+		// no-network and error go to PlayTaplighVideo.
 		TapsellManager.Instance.RequestVideo(TapsellZoneType.index , cash , TapsellNotExistVideo , TapsellNoNetwork , TapsellReady , TapsellError);
-		TapsellManager.Instance.PlayVideo( TapsellReward , false , null );
 
 		tapsellLogTXT.text = tapsellLogWait;
 	}

@@ -161,6 +161,7 @@ public class AdsAndPlatformTests : TestScene
         var p = Make<TapsellPlayer>(x => { x.tapsellBtn = Make<Button>(); x.tapsellBtn.onClick.AddListener(() => old++); x.tapsellLogTXT = Make<Text>();
             x.tapsellLogDefault = "D"; x.tapsellLogWait = "W"; x.tapsellReward = 30; x.tapsellPopupTxt = "Thanks"; });
         Host.Frame(); Assert.Equal("D", p.tapsellLogTXT.text);
+        TapsellManager.Instance.RequestVideo(0); Host.Frame(); // an ad already loaded: one tap still pays once
         Host.Click(p.tapsellBtn); Assert.Equal("W", p.tapsellLogTXT.text);
         Host.Frames(2); Assert.Equal(40, d.CurrencyData.coin); Assert.Equal("Thanks", Pop); Assert.Equal(0, old);
         p.gameObject.SetActive(false); p.gameObject.SetActive(true); Assert.Equal("D", p.tapsellLogTXT.text);
