@@ -200,7 +200,7 @@ public class DataBaseManager : SingltonPersistantFullMonoBehaviour<DataBaseManag
 		if( save )
 			PlayerPrefs.SetInt( key , value );
 		else
-			value = PlayerPrefs.GetInt( key , value );
+			PlayerPrefsHelper.GetInt( key , ref value );
 	}
 
 	static void Prefs( bool save , string key , ref bool value )
