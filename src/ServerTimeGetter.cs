@@ -34,8 +34,8 @@ public class ServerTimeGetter : MonoBehaviour
 
     public void GetServerDateTime(UnityAction<GetServerTimeCallback> callback)
     {
-        // Only the latest callback is kept, so overlapping requests all report to the most recent
-        // caller.
+        // Each request takes the callback that is set when it starts, so overlapping requests
+        // each report to their own caller.
         this.lastRequestCallback = callback;
         StartCoroutine(RequestDateTime());
     }
@@ -48,6 +48,7 @@ public class ServerTimeGetter : MonoBehaviour
 
     private IEnumerator RequestDateTime()
     {
+        UnityAction<GetServerTimeCallback> callback = this.lastRequestCallback;
         GetServerTimeCallback returnValue = new GetServerTimeCallback();
         UnityWebRequest serviceRequest = UnityWebRequest.Get("https://gameserver.example/opt/getTime.php");
         yield return serviceRequest.SendWebRequest();
@@ -59,19 +60,20 @@ public class ServerTimeGetter : MonoBehaviour
             returnValue.isSuccessful = false;
             returnValue.reqResult = ERequestResult.NoNetwork;
         }
-        else if (string.IsNullOrEmpty(serviceRequest.error) && !string.IsNullOrEmpty(serviceRequest.downloadHandler.text))
+        else if (string.IsNullOrEmpty(serviceRequest.error) && !string.IsNullOrEmpty(serviceRequest.downloadHandler.text) &&
+            DateTime.TryParse(serviceRequest.downloadHandler.text.Trim(), out returnValue.serverDateTime))
         {
             returnValue.isSuccessful = true;
             returnValue.reqResult = ERequestResult.Successful;
             // The response body is parsed with the current culture; text that does not parse
-            // throws here and the callback is never invoked.
-            returnValue.serverDateTime = Convert.ToDateTime(serviceRequest.downloadHandler.text.Trim());
+            // falls to RequestFailed below.
         }
         else
         {
             returnValue.isSuccessful = false;
             returnValue.reqResult = ERequestResult.RequestFailed;
         }
-        this.lastRequestCallback.Invoke(returnValue);
+        serviceRequest.Dispose();
+        callback.Invoke(returnValue);
     }
 }

@@ -66,12 +66,18 @@ public class WebAndDataTests : TestScene
     [Theory]
     [InlineData(ERequestResult.Successful)]
     [InlineData(ERequestResult.RequestFailed)] // server down
+    [InlineData(ERequestResult.RequestFailed, "soon")] // an answer that is no date
     [InlineData(ERequestResult.NoNetwork)]
-    public void ServerTimeAnswersByState(ERequestResult expected)
+    public void ServerTimeAnswersByState(ERequestResult expected, string body = null)
     {
-        WebServer();
-        string url = Environment.GetEnvironmentVariable("WEB_BASE_URL");
-        if (expected == ERequestResult.RequestFailed)
+        string folder = WebServer(), url = Environment.GetEnvironmentVariable("WEB_BASE_URL");
+        if (body != null)
+        {
+            Directory.CreateDirectory(Path.Combine(folder, "odd", "opt"));
+            File.WriteAllText(Path.Combine(folder, "odd", "opt", "getTime.php"), body);
+            Environment.SetEnvironmentVariable("WEB_BASE_URL", url + "/odd");
+        }
+        else if (expected == ERequestResult.RequestFailed)
         {
             var closed = new TcpListener(IPAddress.Loopback, 0);
             closed.Start();
@@ -83,8 +89,10 @@ public class WebAndDataTests : TestScene
         try
         {
             GetServerTimeCallback? got = null;
+            int first = 0; // a request still waiting keeps its own caller
+            ServerTimeGetter.Instance.GetServerDateTime(c => first++);
             ServerTimeGetter.Instance.GetServerDateTime(c => got = c);
-            Assert.True(Host.RunUntil(() => got != null, 20));
+            Assert.True(Host.RunUntil(() => got != null && first == 1, 20));
             Assert.Equal(expected, got.Value.reqResult);
             Assert.Equal(expected == ERequestResult.Successful, got.Value.isSuccessful);
             if (got.Value.isSuccessful) Assert.InRange((DateTime.Now - got.Value.serverDateTime).TotalSeconds, 0, 30);

@@ -225,6 +225,7 @@ namespace UnityEngine
         public bool isDone => Web.Done(task, frame);
         public string text => isDone ? task.Result.text : "";
         public string error => isDone ? task.Result.error : null;
+        public void Dispose() { }
     }
 
     public class AndroidJavaObject
@@ -334,6 +335,7 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler => new DownloadHandler { read = () => isDone ? task.Result.text : "" };
         public bool isDone => task != null && Web.Done(task, frame);
         public string error => isDone ? task.Result.error : null;
+        public void Dispose() { }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
