@@ -52,7 +52,7 @@ public class DailyRewardController : MonoBehaviour
             dailyRewardCount++;
             PlayerPrefs.SetInt(Key_DailyRewardCount, dailyRewardCount);
             // Saved with the culture-dependent DateTime.ToString format, which Start reads back
-            // with Convert.ToDateTime.
+            // with DateTime.TryParse.
             PlayerPrefs.SetString(Key_LastRewardDate, timeNow.ToString());
         }
     }
@@ -72,8 +72,9 @@ public class DailyRewardController : MonoBehaviour
     private void Start()
     {
         // The default is DateTime.MinValue as text, so a first run parses a very old date; the
-        // zero count still routes it to the restart branch.
-        lastDailyRewardDate = Convert.ToDateTime(PlayerPrefs.GetString(Key_LastRewardDate, new DateTime().ToString()));
+        // zero count still routes it to the restart branch. Text saved under another culture
+        // that does not parse also leaves MinValue, so the streak restarts.
+        DateTime.TryParse(PlayerPrefs.GetString(Key_LastRewardDate, new DateTime().ToString()), out lastDailyRewardDate);
         dailyRewardCount = PlayerPrefs.GetInt(Key_DailyRewardCount, 0);
         // The reward check runs only when the time reply arrives, after Start has loaded the saved
         // state.
