@@ -29,5 +29,6 @@ public class FetchInternetText : MonoBehaviour
 				txtUI.text = txtDefault;
 			}
 		}
+		www.Dispose();
 	}
 }
