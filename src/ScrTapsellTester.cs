@@ -31,8 +31,8 @@ public class ScrTapsellTester : MonoBehaviour
         }
         else
         {
-            // The button stays disabled until the ready callback fires. The other callbacks only
-            // change the text, so after them the button stays off.
+            // The button stays disabled until the request answers; every callback turns it back
+            // on, so a failed request can be tried again.
             TapsellManager.Instance.RequestVideo(TapsellZoneType.index, false, TapsellNotExistVideo, TapsellNoNetwork, delegate { TapsellReady(); }, TapsellError);
             tapsellLogTXT.text = tapsellLogWait;
             tapsellBtn.interactable = false;
@@ -47,19 +47,21 @@ public class ScrTapsellTester : MonoBehaviour
     private void TapsellNotExistVideo()
     {
         tapsellLogTXT.text = tapsellLogNotExistVideo;
+        tapsellBtn.interactable = true;
     }
     private void TapsellNoNetwork()
     {
         tapsellLogTXT.text = tapsellLogNoNetwork;
+        tapsellBtn.interactable = true;
     }
     private void TapsellReady()
     {
         tapsellLogTXT.text = tapsellLogReady;
-        // This is the only place that re-enables the button after a request.
         tapsellBtn.interactable = true;
     }
     private void TapsellError()
     {
         tapsellLogTXT.text = tapsellLogError;
+        tapsellBtn.interactable = true;
     }
 }

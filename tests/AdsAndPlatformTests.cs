@@ -85,7 +85,7 @@ public class AdsAndPlatformTests : TestScene
     {
         var s = Tester(); TapsellPlus.NextAnswer = a;
         Host.Click(s.tapsellBtn); Host.Frame();
-        Assert.Equal(text, s.tapsellLogTXT.text); Assert.False(s.tapsellBtn.interactable);
+        Assert.Equal(text, s.tapsellLogTXT.text); Assert.True(s.tapsellBtn.interactable);
     }
 
     static string S(object o) => o is AndroidJavaObject j ? (j == AndroidDevice.Activity ? "act" : j.ClassName.Split('.').Last() + "(" + string.Join(",", j.Args.Select(S)) + ")"
