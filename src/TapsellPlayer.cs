@@ -49,7 +49,7 @@ public class TapsellPlayer : MonoBehaviour {
 
 	public void TapsellPlay () {
 
-		// Plays only from the request's callbacks: ready and not-exist call PlayVideo, while
+		// Plays only from the request's callbacks: ready calls PlayVideo, while not-exist,
 		// no-network and error go to PlayTaplighVideo.
 		TapsellManager.Instance.RequestVideo(TapsellZoneType.index , cash , TapsellNotExistVideo , TapsellNoNetwork , TapsellReady , TapsellError);
 
@@ -63,7 +63,7 @@ public class TapsellPlayer : MonoBehaviour {
 	}
 
 	void TapsellNotExistVideo () {
-		TapsellManager.Instance.PlayVideo(TapsellReward , false , null);
+		PlayTaplighVideo();
 	}
 
 	void TapsellNoNetwork () {
