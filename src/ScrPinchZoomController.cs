@@ -20,7 +20,7 @@ public class ScrPinchZoomController : MonoBehaviour
             Touch touchOne = Input.GetTouch(1);
 
 
-            if (touchOne.phase == TouchPhase.Began && touchZero.phase == TouchPhase.Began)
+            if (touchOne.phase == TouchPhase.Began || touchZero.phase == TouchPhase.Began)
             {
                 CallEvent.disStartZero = touchZero.position;
                 CallEvent.disStartOne = touchOne.position;
@@ -51,7 +51,7 @@ public class ScrPinchZoomController : MonoBehaviour
                     {
                         CallEvent.disStartZero = touchZero.position;
                         CallEvent.disStartOne = touchOne.position;
-                        if (Mathf.Sign(deltaMagnitudeDiff) == 1)
+                        if (deltaMagnitudeDiff > 0)
                         {
                             // event plus
                             CallEvent.plus.Invoke();

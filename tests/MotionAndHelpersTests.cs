@@ -309,6 +309,8 @@ public class MotionAndHelpersTests : TestScene
     });
     Pinch(100, 100, TouchPhase.Began);
     Pinch(100, 80); Pinch(80, 86); Pinch(86, 120);
+    Input.HostTouches(new Touch { position = V(-300, 0), phase = TouchPhase.Stationary }, new Touch { position = V(300, 0), phase = TouchPhase.Began }); Host.Frame();
+    Pinch(600, 604);
     Assert.Equal("+-", log);
     Assert.Equal(60, e.fieldOfView);
   }
