@@ -23,6 +23,7 @@ public sealed class ScrCameraController : MonoBehaviour
     private bool gotoPoint;
     private Vector3 newpos;
     private Vector2 lastPoint;
+    private Vector3 dragLeft;
 
     protected void Awake()
     {
@@ -44,7 +45,9 @@ public sealed class ScrCameraController : MonoBehaviour
     {
         Vector3 newCamPosition = tr.localPosition;
         Vector3 inputCamera = Input.mousePosition;
-        newCamPosition = tr.localPosition;
+        // The part of earlier drags that the lerp has not covered yet is kept, so the whole drag
+        // is applied.
+        newCamPosition = tr.localPosition + dragLeft;
 
         if (Input.GetMouseButtonDown(0))
         {
@@ -72,6 +75,7 @@ public sealed class ScrCameraController : MonoBehaviour
         // The lerp runs every frame with unscaled time, so the camera keeps easing toward the
         // dragged position while the game is paused.
         tr.localPosition = Vector3.Lerp(tr.localPosition, newCamPosition, speedMove * TimeManager.deltaTimeUnscaleTime);
+        dragLeft = newCamPosition - tr.localPosition;
         // The clamp acts on world position after the lerp, so bounds hold even if the parent
         // moves; XLimit and ZLimit are (min, max) pairs.
         tr.position = new Vector3(Mathf.Clamp(transform.position.x, XLimit.x , XLimit.y), tr.position.y, Mathf.Clamp(transform.position.z, ZLimit.x, ZLimit.y));

@@ -219,6 +219,8 @@ public class MotionAndHelpersTests : TestScene
     Assert.Equal(V(10, 10, 5), W(c));
     Input.HostMove(V(-100, 100)); Host.Frame();
     Assert.Equal(V(20, 10, -20), W(c));
+    F(c, "speedMove", 5f); Input.HostMove(V(-80, 90)); Host.Frame(); Input.HostRelease(); Host.Frames(200);
+    Assert.Equal(V(0, 10, -10), W(c));
   }
   [Fact] public void MapCameraGoesToEnemyPlayerAndResets()
   {
