@@ -188,22 +188,25 @@ public class MotionAndHelpersTests : TestScene
   [Fact] public void GarageOrbitsAndZoomsInLimits()
   {
     Make<TimeManager>();
-    var st = State(0, 0, true);
+    var st = State(0, 0, true); st.OrbitData.ySpeed = 10;
     var c = Garage(50, st);
     var fl = c.GetComponent<FlareLayer>();
     Host.Frames(3, .2f);
     Assert.False(fl.enabled);
-    var m = new Touch { phase = TouchPhase.Moved, deltaPosition = new Vector2(9, 0) };
+    var m = new Touch { phase = TouchPhase.Moved, deltaPosition = new Vector2(9, 3) };
     Input.HostTouches(m, m); Host.Frame(.2f);
     for (int i = 0; i < 2; i++) { Input.HostTouches(m); Host.Frame(.2f); }
     Host.Frames(40, .2f);
     Assert.Equal(176, c.transform.eulerAngles.y, 1);
+    Assert.Equal(3, c.transform.eulerAngles.x, 1); // pitch 18 less two clamped swipes of 7.5
     Assert.True(fl.enabled);
     Assert.Equal(5, Dist(c, st), 2);
     Input.HostAxis("Mouse ScrollWheel", .5f); Host.Frames(40, .2f);
     Assert.Equal(1, Dist(c, st), 2);
     Input.HostAxis("Mouse ScrollWheel", -10); Host.Frames(40, .2f);
     Assert.Equal(15, Dist(c, st), 2);
+    c.transitionMoveSpeed = c.transitionAngularSpeed = 5; c.transform.eulerAngles = V(0, -10); c.IndexNow = 0;
+    Assert.True(Host.RunUntil(() => (bool)Host.Field(c, "camArriveTarget"), 60)); // arrives at yaw 0 from 350
   }
   static ScrCameraController MapCam(float lim, Transform parent = null) => Make<ScrCameraController>(s =>
   {

@@ -194,10 +194,10 @@ namespace PolicePatrol.UI
             tr.position = Vector3.Lerp(tr.position, States[indexNow].camPoint.position, transitionMoveSpeed * TimeManager.deltaTimeUnscaleTime);
             tr.rotation = Quaternion.Lerp(tr.rotation, States[indexNow].camPoint.rotation, transitionAngularSpeed * TimeManager.deltaTimeUnscaleTime);
 
-            // Euler vectors are compared component by component, so angles on either side of the
-            // 0/360 wrap do not count as close.
+            // Rotations are compared by the angle between them, so angles on either side of the
+            // 0/360 wrap count as close.
             if (Vector3.Distance(tr.position, States[indexNow].camPoint.position) < targetAwareness &&
-                Vector3.Distance(tr.eulerAngles, States[indexNow].camPoint.eulerAngles) < targetAwareness)
+                Quaternion.Angle(tr.rotation, States[indexNow].camPoint.rotation) < targetAwareness)
             {
                 camArriveTarget = true;
             }
@@ -233,9 +233,9 @@ namespace PolicePatrol.UI
                     {
                         touch = Input.GetTouch(0);
                         // Touch delta is in pixels and gets the same ±0.75 clamp, so slow and fast
-                        // swipes add similar yaw.
+                        // swipes add similar yaw and pitch.
                         orbitVelocity.x += Mathf.Clamp(touch.deltaPosition.x, -ClampOrbitSpeed, ClampOrbitSpeed) * States[indexNow].OrbitData.xSpeed;
-                        orbitVelocity.y -= touch.deltaPosition.y * States[indexNow].OrbitData.ySpeed;
+                        orbitVelocity.y -= Mathf.Clamp(touch.deltaPosition.y, -ClampOrbitSpeed, ClampOrbitSpeed) * States[indexNow].OrbitData.ySpeed;
                     }
                 }
             }
@@ -287,7 +287,7 @@ namespace PolicePatrol.UI
             tr.rotation = Quaternion.Lerp(tr.rotation, rotation, transitionAngularSpeed * TimeManager.deltaTimeUnscaleTime);
 
             if (Vector3.Distance(tr.position, position) < targetAwareness &&
-                Vector3.Distance(tr.eulerAngles, rotation.eulerAngles) < targetAwareness)
+                Quaternion.Angle(tr.rotation, rotation) < targetAwareness)
             {
                 camArriveTarget = true;
             }
