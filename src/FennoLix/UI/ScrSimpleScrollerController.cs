@@ -154,6 +154,7 @@ namespace FennoLix.UI
 					// hold.
 					if (DisFloat(startTouchPoint, GetMousePoint) > dragSize)
 					{
+						ActiveDraging();
 						// Dragging toward larger coordinates moves to the previous item, as the
 						// content follows the pointer.
 						if (startTouchPoint < GetMousePoint)
@@ -177,7 +178,7 @@ namespace FennoLix.UI
 			active = true;
 			startDragPoint = PointNow;
 
-			// Buttons are disabled during a Simple drag check only in Focus mode, so a drag
+			// In Focus mode the buttons are disabled while a drag steps the list, so a drag
 			// release is not taken as a click.
 			if (scrollType == ScrollType.Focus && FocusSettingData.itemsIsBtn)
 			{
