@@ -43,10 +43,10 @@ public class PointsManager : MonoBehaviour {
 					// closes about 1/60. It only approaches the target, so targetAwareness should
 					// be above zero for moving to clear. Local mode uses unscaled time.
 					tr.localPosition = Vector3.Lerp (tr.localPosition,point ,transitionSpeedPos * TimeManager.deltaTimeUnscaleTime );
-					tr.localEulerAngles = Vector3.Lerp (tr.localEulerAngles , euler ,transitionSpeedEuler * TimeManager.deltaTimeUnscaleTime );
+					tr.localRotation = Quaternion.Lerp (tr.localRotation , Quaternion.Euler(euler) ,transitionSpeedEuler * TimeManager.deltaTimeUnscaleTime );
 				}else{
 					tr.localPosition = Vector3.MoveTowards (tr.localPosition,point ,transitionSpeedPos * TimeManager.deltaTimeUnscaleTime );
-					tr.localEulerAngles = Vector3.MoveTowards (tr.localEulerAngles , euler ,transitionSpeedEuler * TimeManager.deltaTimeUnscaleTime );
+					tr.localRotation = Quaternion.RotateTowards (tr.localRotation , Quaternion.Euler(euler) ,transitionSpeedEuler * TimeManager.deltaTimeUnscaleTime );
 				}
 				
 				// Arrival is judged by position only; the rotation is snapped at that point.
@@ -60,10 +60,10 @@ public class PointsManager : MonoBehaviour {
 					// World mode uses scaled Time.deltaTime, so it stalls when the time scale is
 					// zero.
 					tr.position = Vector3.Lerp (tr.position,point ,transitionSpeedPos * Time.deltaTime );
-					tr.eulerAngles = Vector3.Lerp (tr.eulerAngles , euler ,transitionSpeedEuler * Time.deltaTime );
+					tr.rotation = Quaternion.Lerp (tr.rotation , Quaternion.Euler(euler) ,transitionSpeedEuler * Time.deltaTime );
 				}else{
 					tr.position = Vector3.MoveTowards (tr.position,point ,transitionSpeedPos * Time.deltaTime );
-					tr.eulerAngles = Vector3.MoveTowards (tr.eulerAngles , euler ,transitionSpeedEuler * Time.deltaTime );
+					tr.rotation = Quaternion.RotateTowards (tr.rotation , Quaternion.Euler(euler) ,transitionSpeedEuler * Time.deltaTime );
 				}
 				
 				

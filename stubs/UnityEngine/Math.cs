@@ -123,6 +123,16 @@ namespace UnityEngine
         public static float Angle(Quaternion a, Quaternion b) =>
             (float)(Math.Acos(Math.Min(Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w), 1.0)) * 360.0 / Math.PI);
 
+        /// <summary>Turns from toward to along the shorter arc by at most maxDegreesDelta.</summary>
+        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
+        {
+            double angle = Angle(from, to), d = from.x * to.x + from.y * to.y + from.z * to.z + from.w * to.w;
+            if (angle <= maxDegreesDelta) return to;
+            double th = angle * Math.PI / 360.0, t = maxDegreesDelta / angle, s = d < 0 ? -1 : 1;
+            double wa = Math.Sin((1 - t) * th) / Math.Sin(th), wb = s * Math.Sin(t * th) / Math.Sin(th);
+            return new Quaternion((float)(wa * from.x + wb * to.x), (float)(wa * from.y + wb * to.y), (float)(wa * from.z + wb * to.z), (float)(wa * from.w + wb * to.w));
+        }
+
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
             t = Mathf.Clamp01(t);
