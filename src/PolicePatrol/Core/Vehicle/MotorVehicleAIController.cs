@@ -137,12 +137,13 @@ namespace PolicePatrol.Core.Vehicle
         {
             Quaternion rot = Quaternion.LookRotation(agent.steeringTarget - vehicle.tr.position);
             // Inside the dead zone no steering is applied. Outside it, the magnitude is clamped to
-            // 1, so any gap above 1 degree steers fully.
-            if (Mathf.Abs(vehicle.tr.eulerAngles.y - rot.eulerAngles.y) < minimumRotateAI) return 0;
+            // 1, so any gap above 1 degree steers fully. The gap is taken the short way round
+            // the 0/360 wrap.
+            if (Mathf.Abs(Mathf.DeltaAngle(rot.eulerAngles.y, vehicle.tr.eulerAngles.y)) < minimumRotateAI) return 0;
 
-            if (rot.eulerAngles.y > vehicle.tr.eulerAngles.y)
-                return Mathf.Clamp(Mathf.Abs(vehicle.tr.eulerAngles.y - rot.eulerAngles.y), 0, 1);
-            return -Mathf.Clamp(Mathf.Abs(vehicle.tr.eulerAngles.y - rot.eulerAngles.y), 0, 1);
+            if (Mathf.DeltaAngle(vehicle.tr.eulerAngles.y, rot.eulerAngles.y) > 0)
+                return Mathf.Clamp(Mathf.Abs(Mathf.DeltaAngle(rot.eulerAngles.y, vehicle.tr.eulerAngles.y)), 0, 1);
+            return -Mathf.Clamp(Mathf.Abs(Mathf.DeltaAngle(rot.eulerAngles.y, vehicle.tr.eulerAngles.y)), 0, 1);
         }
 
         private void CheckWayPoints()
@@ -166,7 +167,9 @@ namespace PolicePatrol.Core.Vehicle
                     if (WayPoint.pointStartFindingPath == tempWay)
                         if(MissionController.Instance) MissionController.Instance.Failed();
 
-                    DecreasSpeedOnTurn();
+                    // A turn already running keeps going toward the new point.
+                    if (WayPoint.pointStartFindingPath && !flagAITurnState)
+                        DecreasSpeedOnTurn();
                 }
             }
             else if (WayPoint.points != null)
@@ -224,7 +227,8 @@ namespace PolicePatrol.Core.Vehicle
             // The turn ends when the vehicle faces the waypoint within 3 degrees or when the time
             // limit passes. The limit maps the turn factor from 0..1 to 1..8 seconds, so a factor
             // of 0.5 gives 4.5 s.
-            while (Vector3.Angle(transform.forward, WayPoint.pointStartFindingPath.position - transform.position) >
+            while (WayPoint.pointStartFindingPath &&
+                   Vector3.Angle(transform.forward, WayPoint.pointStartFindingPath.position - transform.position) >
                    3 &&
                    localTimer < GetRangeMapper(TurnMultiplayer, new Vector2(0, 1), new Vector2(1, 8)))
             {
@@ -291,12 +295,14 @@ namespace PolicePatrol.Core.Vehicle
             }
 
             // While the turn coroutine runs, the clamp and the acceleration reset are skipped so
-            // they do not undo its speed and acceleration overrides.
+            // they do not undo its speed and acceleration overrides. The reset also waits for the
+            // escape timer, so the acceleration set when sight is lost holds until it ends.
             if (!flagAITurnState)
             {
                 vehicle.MoveSpeedData.current = Mathf.Clamp(vehicle.MoveSpeedData.current,
                     vehicle.MoveSpeedData.minBrake, vehicle.MoveSpeedData.max);
-                agent.acceleration = tempInitACC;
+                if (!EnemyBehaviourData.TimerSeenState)
+                    agent.acceleration = tempInitACC;
             }
         }
     }
