@@ -119,14 +119,15 @@ namespace UnityEngine
 
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
+        public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+
         /// <summary>The angle in degrees of the rotation that turns a into b.</summary>
-        public static float Angle(Quaternion a, Quaternion b) =>
-            (float)(Math.Acos(Math.Min(Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w), 1.0)) * 360.0 / Math.PI);
+        public static float Angle(Quaternion a, Quaternion b) => (float)(Math.Acos(Math.Min(Math.Abs(Dot(a, b)), 1.0)) * 360.0 / Math.PI);
 
         /// <summary>Turns from toward to along the shorter arc by at most maxDegreesDelta.</summary>
         public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
         {
-            double angle = Angle(from, to), d = from.x * to.x + from.y * to.y + from.z * to.z + from.w * to.w;
+            double angle = Angle(from, to), d = Dot(from, to);
             if (angle <= maxDegreesDelta) return to;
             double th = angle * Math.PI / 360.0, t = maxDegreesDelta / angle, s = d < 0 ? -1 : 1;
             double wa = Math.Sin((1 - t) * th) / Math.Sin(th), wb = s * Math.Sin(t * th) / Math.Sin(th);
@@ -136,7 +137,7 @@ namespace UnityEngine
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
             t = Mathf.Clamp01(t);
-            float s = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w < 0 ? -1 : 1;
+            float s = Dot(a, b) < 0 ? -1 : 1;
             Quaternion r = new Quaternion(a.x + (s * b.x - a.x) * t, a.y + (s * b.y - a.y) * t, a.z + (s * b.z - a.z) * t, a.w + (s * b.w - a.w) * t);
             float m = (float)Math.Sqrt(r.x * r.x + r.y * r.y + r.z * r.z + r.w * r.w);
             return new Quaternion(r.x / m, r.y / m, r.z / m, r.w / m);
