@@ -11,9 +11,9 @@ public class DeemaManager : MonoBehaviour
     {
         get
         {
-            // The bool cast uses Unity's object check, so a destroyed manager also counts as
-            // missing and is rebuilt, not only a null field.
-            if (!(bool)m_instance)
+            // Unity's object check counts a destroyed manager as missing too, so it is rebuilt,
+            // not only a null field.
+            if (!m_instance)
             {
                 InitInstance();
             }
