@@ -187,8 +187,7 @@ public class TapsellManager : MonoBehaviour
 
         
 
-        TapsellAsset c = TapsellAsset.Instance;
-        log = c.log;
+        log = TapsellAsset.Instance.log;
 
         KEY = TapsellAsset.Instance.KEY;
         if (log)
