@@ -35,19 +35,19 @@ public class DailyRewardController : MonoBehaviour
         // A count of zero means no reward yet recorded, so the stored date is ignored.
         if ((dailyRewardCount == 0) || (span.TotalDays > 2.0))
         {
-            UIPopUpController.Show(string.Format(dailyRewardMsg, baseReward, 1));
+            UIPopUpController.Show(string.Format(dailyRewardMsg, baseReward, dailyRewardDayBase));
             DataBaseManager.Instance.CurrencyData.Add(baseReward, CurrencyTypes.Coin);
             UIBaseController.Instance.UpdateData();
-            dailyRewardCount = 1;
+            dailyRewardCount = dailyRewardDayBase;
             PlayerPrefs.SetInt(Key_DailyRewardCount, dailyRewardCount);
             PlayerPrefs.SetString(Key_LastRewardDate, timeNow.ToString());
         }
         else if (span.TotalDays > 1.0)
         {
             // Example with defaults: count 3 gives 200 + 20*3 = 260 coins, shown as day 4.
-            int num = baseReward + (dailyAddReward * dailyRewardCount);
-            UIPopUpController.Show(string.Format(dailyRewardMsg, num, dailyRewardCount + 1));
-            DataBaseManager.Instance.CurrencyData.Add(num, CurrencyTypes.Coin);
+            int reward = baseReward + (dailyAddReward * dailyRewardCount);
+            UIPopUpController.Show(string.Format(dailyRewardMsg, reward, dailyRewardCount + 1));
+            DataBaseManager.Instance.CurrencyData.Add(reward, CurrencyTypes.Coin);
             UIBaseController.Instance.UpdateData();
             dailyRewardCount++;
             PlayerPrefs.SetInt(Key_DailyRewardCount, dailyRewardCount);
@@ -78,6 +78,6 @@ public class DailyRewardController : MonoBehaviour
         dailyRewardCount = PlayerPrefs.GetInt(Key_DailyRewardCount, 0);
         // The reward check runs only when the time reply arrives, after Start has loaded the saved
         // state.
-        ServerTimeGetter.Instance.GetServerDateTime(new UnityEngine.Events.UnityAction<GetServerTimeCallback>(GettingTimeCallback));
+        ServerTimeGetter.Instance.GetServerDateTime(GettingTimeCallback);
     }
 }
