@@ -198,10 +198,10 @@ namespace PolicePatrol.Core.Vehicle
         public float GetRangeMapper(float value, Vector2 rangeInput, Vector2 rangeOutput)
         {
             value = Mathf.Clamp(value, rangeInput.x, rangeInput.y);
-            float val1 = Mathf.Abs(rangeInput.y - rangeInput.x);
-            float val2 = (value - rangeInput.x) / val1;
-            float val3 = Mathf.Abs(rangeOutput.y - rangeOutput.x);
-            return val2 * val3 + rangeOutput.x;
+            float inputSpan = Mathf.Abs(rangeInput.y - rangeInput.x);
+            float ratio = (value - rangeInput.x) / inputSpan;
+            float outputSpan = Mathf.Abs(rangeOutput.y - rangeOutput.x);
+            return ratio * outputSpan + rangeOutput.x;
         }
 
         private void DecreasSpeedOnTurn()
