@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs that reach the web server stand-in or the saved data: daily reward, server time, menus, shop.</summary>
+/// <summary>The parts that reach the web server stand-in or the saved data: daily reward, server time, menus, shop.</summary>
 public class WebAndDataTests : TestScene
 {
     const string CountKey = "KEY_DAILYREWARDCOUNT", DateKey = "KEY_LASTDAILYREWARDDATE";
