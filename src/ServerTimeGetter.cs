@@ -10,7 +10,6 @@ using UnityEngine.Networking;
 /// </summary>
 public class ServerTimeGetter : MonoBehaviour
 {
-    private UnityAction<GetServerTimeCallback> lastRequestCallback;
     private static ServerTimeGetter m_instance;
 
     public static ServerTimeGetter Instance
@@ -34,10 +33,9 @@ public class ServerTimeGetter : MonoBehaviour
 
     public void GetServerDateTime(UnityAction<GetServerTimeCallback> callback)
     {
-        // Each request takes the callback that is set when it starts, so overlapping requests
-        // each report to their own caller.
-        this.lastRequestCallback = callback;
-        StartCoroutine(RequestDateTime());
+        // Each request takes its own callback, so overlapping requests each report to their own
+        // caller.
+        StartCoroutine(RequestDateTime(callback));
     }
 
     private static void InitInstance()
@@ -46,9 +44,8 @@ public class ServerTimeGetter : MonoBehaviour
         UnityEngine.Object.DontDestroyOnLoad(m_instance.gameObject);
     }
 
-    private IEnumerator RequestDateTime()
+    private IEnumerator RequestDateTime(UnityAction<GetServerTimeCallback> callback)
     {
-        UnityAction<GetServerTimeCallback> callback = this.lastRequestCallback;
         GetServerTimeCallback returnValue = new GetServerTimeCallback();
         UnityWebRequest serviceRequest = UnityWebRequest.Get("https://gameserver.example/opt/getTime.php");
         yield return serviceRequest.SendWebRequest();
