@@ -139,11 +139,12 @@ namespace PolicePatrol.Core.Vehicle
             // Inside the dead zone no steering is applied. Outside it, the magnitude is clamped to
             // 1, so any gap above 1 degree steers fully. The gap is taken the short way round
             // the 0/360 wrap.
-            if (Mathf.Abs(Mathf.DeltaAngle(rot.eulerAngles.y, vehicle.tr.eulerAngles.y)) < minimumRotateAI) return 0;
+            float gap = Mathf.DeltaAngle(vehicle.tr.eulerAngles.y, rot.eulerAngles.y);
+            if (Mathf.Abs(gap) < minimumRotateAI) return 0;
 
-            if (Mathf.DeltaAngle(vehicle.tr.eulerAngles.y, rot.eulerAngles.y) > 0)
-                return Mathf.Clamp(Mathf.Abs(Mathf.DeltaAngle(rot.eulerAngles.y, vehicle.tr.eulerAngles.y)), 0, 1);
-            return -Mathf.Clamp(Mathf.Abs(Mathf.DeltaAngle(rot.eulerAngles.y, vehicle.tr.eulerAngles.y)), 0, 1);
+            if (gap > 0)
+                return Mathf.Clamp(Mathf.Abs(gap), 0, 1);
+            return -Mathf.Clamp(Mathf.Abs(gap), 0, 1);
         }
 
         private void CheckWayPoints()
